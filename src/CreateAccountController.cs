@@ -48,7 +48,7 @@ public class CreateAccountController : Controller
         string password,
         string role,
         string selected_id,
-        string action)
+        [FromForm] string action)
     {
         // A missing action field gets a 400 before any database work.
         if (string.IsNullOrEmpty(action))
