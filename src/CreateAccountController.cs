@@ -24,7 +24,7 @@ public class CreateAccountController : Controller
 {
     public async Task<IActionResult> IndexAsync()
     {
-        var db = new ApplicationDbContext();
+        using var db = new ApplicationDbContext();
         var Users = await db.Users
             .Include(u => u.Roles)
             .ThenInclude(ur => ur.Role)
@@ -54,7 +54,7 @@ public class CreateAccountController : Controller
         if (string.IsNullOrEmpty(action))
             return BadRequest();
 
-        var db = new ApplicationDbContext();
+        using var db = new ApplicationDbContext();
         var Users_list = await db.Users
             .Include(u => u.Roles)
             .ThenInclude(ur => ur.Role)

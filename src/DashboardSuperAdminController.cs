@@ -26,7 +26,7 @@ public class DashboardSuperAdminController : Controller
     /// </summary>
     public async Task<IActionResult> dashboardAsync()
     {
-        var db = new ApplicationDbContext();
+        using var db = new ApplicationDbContext();
         // nameof(Etudiant) yields the plain type name "Etudiant", so the role names matched here
         // follow those type names. A user with several roles appears in each matching list.
         var Etudiants_Users = await db.Users

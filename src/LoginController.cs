@@ -29,7 +29,7 @@ public class LoginController : Controller
     [HttpPost]
     public async Task<IActionResult> LoginAsync(string email, string password)
     {
-        var db = new ApplicationDbContext();
+        using var db = new ApplicationDbContext();
         var user =  new User{email = email, password = password};
         var check = await user.CheckUser(db);
         if(! check.CheckState)
@@ -62,8 +62,8 @@ public class LoginController : Controller
         var props = new AuthenticationProperties(){ IsPersistent = true};
         await HttpContext.SignInAsync(CookieAuthenticationDefaults.AuthenticationScheme,principal,props);
 
-        // Sign-in has already happened at this point, so a user whose top role matches no case
-        // still holds the cookie when the login form is shown again.
+        // Sign-in has already happened at this point, so a user whose top role matches no case is
+        // signed out again before the login form is shown.
         switch (role)
         {
             case "Super_Admin":
@@ -73,6 +73,7 @@ public class LoginController : Controller
             case "Etudiant":
                 return RedirectToAction("Index", "DashboardEdutiant");
             default:
+                await HttpContext.SignOutAsync(CookieAuthenticationDefaults.AuthenticationScheme);
                 var data = new Users
                 {
                     users_list = null,

@@ -112,6 +112,7 @@ public class SiteTests : IClassFixture<Site>
 
         var attente = await Post(Client(), "/Login/Login", ("email", "anna@x.fr"), ("password", "pw"));
         Assert.Contains("Aucun r&#xF4;le valide", await attente.Content.ReadAsStringAsync());
+        Assert.All(attente.Headers.GetValues("Set-Cookie"), cookie => Assert.StartsWith(".AspNetCore.Cookies=;", cookie));
     }
 
     [Fact]
