@@ -40,7 +40,6 @@ public class CreateAccountController : Controller
     }
 
     [HttpPost]
-    [HttpPost]
     public async Task<IActionResult> Create(
         string nom,
         string contact,
