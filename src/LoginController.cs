@@ -54,7 +54,7 @@ public class LoginController : Controller
             new(ClaimTypes.Name, user.FirstName ?? ""),
             new(ClaimTypes.Email,user.email ?? "")
         };
-        Claims.AddRange(user.Roles.Select(role => new Claim(ClaimTypes.Role, role.Roles_name)));
+        Claims.AddRange(user.Roles.Select(userRole => new Claim(ClaimTypes.Role, userRole.Roles_name)));
         var identity = new ClaimsIdentity(Claims,CookieAuthenticationDefaults.AuthenticationScheme);
         var principal = new ClaimsPrincipal(identity);
         // IsPersistent keeps the cookie across browser restarts instead of letting it end with the
